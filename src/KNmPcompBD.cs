@@ -1,0 +1,539 @@
+namespace KNmPcompBD
+{
+    using System;
+    using Midas;
+    using System.Runtime.InteropServices;
+    using System.ServiceModel;
+    using KNmPcompBD.ServiceReference;
+    using KactusDiscovery;
+
+    [ClassInterface(ClassInterfaceType.AutoDual)]
+    [ProgId("KNmPcompBD.KNmPcomp")]
+    [Guid("9F2A8A1F-4AB9-48D2-B170-2D5AFBA4862B")]
+    [ComVisible(true)]
+    public class KNmPcomp : IKNmPcomp, IAppServer, IDisposable
+    {
+        IBridgeWcfService com;
+        object g_data_in;
+        object g_data_out;
+
+        string g_Txterror;
+        string g_valueA;
+        string g_valueB;
+
+        string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+
+        #region "IAppServer Members"
+
+        public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
+        {
+            try
+            {
+                var results = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                return (results == null) ? DBNull.Value : results;
+            }
+            catch (FaultException f)
+            {
+                throw new COMException(f.Message);
+            }
+            catch (CommunicationException)
+            {
+                InicializaServer();
+                var results = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                return (results == null) ? DBNull.Value : results;
+            }
+            catch (TimeoutException)
+            {
+                InicializaServer();
+                var results = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                return (results == null) ? DBNull.Value : results;
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.GetType().FullName + e.Message);
+            }
+        }
+
+        public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object Params, ref object OwnerData)
+        {
+            if (CommandText == null) CommandText = "";
+            if (Params is DBNull) Params = "";
+
+            object[] P;
+            if (Params is object[] && !(Params is DBNull))
+            {
+                P = (object[])Params;
+            }
+            else
+            {
+                P = new object[1];
+                P[0] = Params;
+            }
+
+            try
+            {
+                var results = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref P, ref OwnerData);
+                Params = "";
+                return results;
+            }
+            catch (FaultException f)
+            {
+                throw new COMException(f.Message);
+            }
+            catch (CommunicationException)
+            {
+                InicializaServer();
+                var results = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref P, ref OwnerData);
+                Params = "";
+                return results;
+            }
+            catch (TimeoutException)
+            {
+                InicializaServer();
+                var results = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref P, ref OwnerData);
+                Params = "";
+                return results;
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.GetType().FullName + e.Message);
+            }
+        }
+
+        public object AS_DataRequest(string ProviderName, object Data)
+        {
+            object[] lData;
+            if (!(Data is DBNull))
+            {
+                lData = (object[])Data;
+            }
+            else
+            {
+                lData = new object[1];
+                lData[0] = "";
+            }
+
+            try
+            {
+                var results = com.AS_DataRequest(ProviderName, lData);
+                return results;
+            }
+            catch (FaultException f)
+            {
+                throw new COMException(f.Message);
+            }
+            catch (CommunicationException)
+            {
+                InicializaServer();
+                var results = com.AS_DataRequest(ProviderName, lData);
+                return results;
+            }
+            catch (TimeoutException te)
+            {
+                throw new COMException(te.GetType().FullName + Message);
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.GetType().FullName + e.Message);
+
+            }
+        }
+
+        public object AS_GetProviderNames()
+        {
+            try
+            {
+                var results = com.AS_GetProviderNames();
+                return results;
+            }
+            catch (FaultException f)
+            {
+                throw new COMException(f.Message);
+            }
+            catch (CommunicationException)
+            {
+                InicializaServer();
+                var results = com.AS_GetProviderNames();
+                return results;
+            }
+            catch (TimeoutException te)
+            {
+                throw new COMException(te.GetType().FullName + Message);
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.GetType().FullName + e.Message);
+            }
+        }
+
+        public object AS_GetParams(string ProviderName, ref object OwnerData)
+        {
+            try
+            {
+                var results = com.AS_GetParams(ProviderName, ref OwnerData);
+                return results;
+            }
+            catch (FaultException f)
+            {
+                throw new COMException(f.Message);
+            }
+            catch (CommunicationException)
+            {
+                InicializaServer();
+                var results = com.AS_GetParams(ProviderName, ref OwnerData);
+                return results;
+            }
+            catch (TimeoutException te)
+            {
+                throw new COMException(te.GetType().FullName + Message);
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.GetType().FullName + e.Message);
+            }
+        }
+
+        public object AS_RowRequest(string ProviderName, object Row, int RequestType, ref object OwnerData)
+        {
+
+            try
+            {
+                var results = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+                return results;
+            }
+            catch (FaultException f)
+            {
+                throw new COMException(f.Message);
+            }
+            catch (CommunicationException)
+            {
+                InicializaServer();
+                var results = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+                return results;
+            }
+            catch (TimeoutException te)
+            {
+                throw new COMException(te.GetType().FullName + Message);
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.GetType().FullName + e.Message);
+            }
+
+        }
+
+        public void AS_Execute(string ProviderName, string CommandText, ref object Params, ref object OwnerData)
+        {
+            try
+            {
+                com.AS_Execute(ProviderName, CommandText, ref Params, ref OwnerData);
+            }
+            catch (FaultException f)
+            {
+                throw new COMException(f.Message);
+            }
+            catch (CommunicationException cex)
+            {
+                throw new COMException(cex.Message);
+            }
+            catch (TimeoutException te)
+            {
+                throw new COMException(te.GetType().FullName + Message);
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.GetType().FullName + e.Message);
+            }
+        }
+
+        #endregion
+
+        #region "Implementacion de funciones KNmPcomp"
+
+        public KNmPcomp()
+        {
+
+        }
+
+        private void InicializaServer()
+        {
+            Set_Appserver(g_valueA, g_valueB);
+            if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
+            {
+                throw new COMException(g_Txterror);
+            }
+        }
+
+        public void Set_Appserver(string valueA, string valueB)
+        {
+            g_valueA = valueA;
+            g_valueB = valueB;
+            com = new ServiceWrapper<KNmPcompBD.ServiceReference.IBridgeWcfService>(valueA, valueB).Channel;
+        }
+
+        public int ProgramLogin(Object p_data_in, out Object p_data_out, out string p_txtError)
+        {
+
+            try
+            {
+                g_data_in = p_data_in;
+                Object[] pDataIN = (Object[])p_data_in;
+                Object[] lData;
+                var results = com.ProgramLogin(pDataIN, out lData, out p_txtError);
+                p_data_out = lData;
+                return results;
+            }
+            catch (FaultException f)
+            {
+                throw new COMException(f.Message);
+            }
+            catch (CommunicationException ex)
+            {
+                p_data_out = 0;
+                p_txtError = ex.Message;
+                return 0;
+            }
+            catch (TimeoutException ex)
+            {
+                p_data_out = 0;
+                p_txtError = ex.Message;
+                return 0;
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.Message);
+            }
+        }
+
+        public int Generic(Object pDataIN, out Object pDataOUT)
+        {
+            Object[] pData;
+            if (pDataIN is System.DBNull)
+            {
+                pData = new object[1];
+                pData[0] = "";
+            }
+            else
+            {
+                pData = (Object[])pDataIN;
+            }
+            try
+            {
+                Object[] lData;
+                var results = com.Generic(pData, out lData);
+                pDataOUT = lData;
+                return results;
+            }
+            catch (FaultException f)
+            {
+                throw new COMException(f.Message);
+            }
+            catch (CommunicationException ex)
+            {
+                throw new COMException(ex.GetType().FullName + Message);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new COMException(ex.GetType().FullName + Message);
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.GetType().FullName + e.Message);
+
+            }
+        }
+
+        public DateTime BuscarFechaServidor()
+        {
+            try
+            {
+                return com.BuscarFechaServidor();
+            }
+            catch (FaultException f)
+            {
+                throw new COMException(f.Message);
+            }
+            catch (CommunicationException ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.GetType().FullName + "  " + e.Message);
+            }
+        }
+        public void ActualizarSalidas(string pStCodProg)
+        {
+            try
+            {
+
+                com.ActualizarSalidas(pStCodProg);
+
+            }
+            catch (FaultException f)
+            {
+                throw new COMException(f.Message);
+            }
+            catch (CommunicationException ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.GetType().FullName + "  " + e.Message);
+            }
+        }
+
+
+        public void BuscarPathProgramaArreglo(Object pArrPrograma, string pStParams, string pStTipUsua, string pStCodUsua, out Object pDataOUT)
+        {
+            try
+            {
+                Object[] pArrProgram = (Object[])pArrPrograma;
+                Object[] lData;
+                com.BuscarPathProgramaArreglo(pArrProgram, pStParams, pStTipUsua, pStCodUsua, out lData);
+                pDataOUT = lData;
+
+            }
+            catch (FaultException f)
+            {
+                throw new COMException(f.Message);
+            }
+            catch (CommunicationException ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.GetType().FullName + "  " + e.Message);
+            }
+        }
+
+        public int GenerarRMT(object pDataIN)
+        {
+            try
+            {
+                Object[] lDataIN = (Object[])pDataIN;
+                var results = com.GenerarRMT(lDataIN);
+                return results;
+
+            }
+            catch (FaultException f)
+            {
+                throw new COMException(f.Message);
+            }
+            catch (CommunicationException ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.GetType().FullName + "  " + e.Message);
+            }
+        }
+
+        public void AsignaEmpresa(object pDataIN)
+        {
+            try
+            {
+                Object[] lDataIN = (Object[])pDataIN;
+                com.AsignaEmpresa(lDataIN);
+
+            }
+            catch (FaultException f)
+            {
+                throw new COMException(f.Message);
+            }
+            catch (CommunicationException ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (TimeoutException ex)
+            {
+                throw new COMException(ex.GetType().FullName + "  " + Message);
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.GetType().FullName + "  " + e.Message);
+            }
+        }
+
+        public int EjecutarSQL(object pDataIN, out object pDataOUT,out string pStError )
+        {
+            try
+            {
+                Object[] lDataIn;
+                Object[] lDataOut;
+                lDataIn = (Object[])pDataIN;
+
+                var resultado = com.EjecutarSQL(lDataIn, out lDataOut,out pStError);
+                pDataOUT = lDataOut;
+
+                return resultado;
+            }
+            catch (FaultException f)
+            {
+                throw new COMException(f.Message);
+            }
+            catch (CommunicationException)
+            {
+                //Cada vez que se publica el servicio caduca la sesión toca reconectar
+                InicializaServer();
+                Object[] lDataInNew = (Object[])pDataIN;
+                Object[] lDataOutNew;
+                var resultadoNew = com.EjecutarSQL(lDataInNew, out lDataOutNew, out pStError);
+                pDataOUT = lDataOutNew;
+                return resultadoNew;
+            }
+            catch (TimeoutException)
+            {
+                //Si está inactivo por mucho rato  la sesión expira toca reconectar
+                InicializaServer();
+                Object[] lDataInNew = (Object[])pDataIN;
+                Object[] lDataOutNew;
+                var resultadoNew = com.EjecutarSQL(lDataInNew, out lDataOutNew, out pStError);
+                pDataOUT = lDataOutNew;
+                return resultadoNew;
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.GetType().FullName + "  " + e.Message);
+            }
+        }
+
+        private void OnChannelFaulted(object sender, EventArgs e)
+        {
+
+
+        }
+
+          public void Dispose()
+        {
+            if (com != null)
+            {
+                if (((IClientChannel)com).State == CommunicationState.Faulted)
+                    ((IClientChannel)com).Abort();
+                else
+                    ((IClientChannel)com).Close();
+            }
+        }
+        #endregion
+
+    }
+}
