@@ -9,6 +9,7 @@ namespace AppServer
     using System.Threading;
     using KNmPcompBD.ServiceReference;
 
+    // Mono's WCF hands a plain FaultException's message to the client only with exception detail on.
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, IncludeExceptionDetailInFaults = true)]
     public class Servidor : IBridgeWcfService
     {
