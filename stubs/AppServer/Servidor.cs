@@ -22,7 +22,7 @@ namespace AppServer
         public static ServiceHost Abrir(string valueA, string valueB)
         {
             var host = new ServiceHost(typeof(Servidor));
-            host.AddServiceEndpoint(typeof(IBridgeWcfService), new NetTcpBinding(SecurityMode.None), "net.tcp://" + valueA + "/" + valueB);
+            host.AddServiceEndpoint(typeof(IBridgeWcfService), new NetTcpBinding(SecurityMode.Transport), "net.tcp://" + valueA + "/" + valueB);
             host.Open();
             return host;
         }
