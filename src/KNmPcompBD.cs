@@ -268,7 +268,7 @@ namespace KNmPcompBD
         {
             g_valueA = valueA;
             g_valueB = valueB;
-            com = new ServiceWrapper<KNmPcompBD.ServiceReference.IBridgeWcfService>(valueA, valueB).Channel;
+            com = new ServiceWrapper<IBridgeWcfService>(valueA, valueB).Channel;
         }
 
         public int ProgramLogin(Object p_data_in, out Object p_data_out, out string p_txtError)
@@ -308,7 +308,7 @@ namespace KNmPcompBD
         public int Generic(Object pDataIN, out Object pDataOUT)
         {
             Object[] pData;
-            if (pDataIN is System.DBNull)
+            if (pDataIN is DBNull)
             {
                 pData = new object[1];
                 pData[0] = "";
@@ -523,7 +523,7 @@ namespace KNmPcompBD
 
         }
 
-          public void Dispose()
+        public void Dispose()
         {
             if (com != null)
             {
