@@ -115,8 +115,7 @@ namespace KNmPcompBD
 
             try
             {
-                var results = com.AS_DataRequest(ProviderName, lData);
-                return results;
+                return com.AS_DataRequest(ProviderName, lData);
             }
             catch (FaultException f)
             {
@@ -125,8 +124,7 @@ namespace KNmPcompBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                var results = com.AS_DataRequest(ProviderName, lData);
-                return results;
+                return com.AS_DataRequest(ProviderName, lData);
             }
             catch (TimeoutException te)
             {
@@ -143,8 +141,7 @@ namespace KNmPcompBD
         {
             try
             {
-                var results = com.AS_GetProviderNames();
-                return results;
+                return com.AS_GetProviderNames();
             }
             catch (FaultException f)
             {
@@ -153,8 +150,7 @@ namespace KNmPcompBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                var results = com.AS_GetProviderNames();
-                return results;
+                return com.AS_GetProviderNames();
             }
             catch (TimeoutException te)
             {
@@ -170,8 +166,7 @@ namespace KNmPcompBD
         {
             try
             {
-                var results = com.AS_GetParams(ProviderName, ref OwnerData);
-                return results;
+                return com.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (FaultException f)
             {
@@ -180,8 +175,7 @@ namespace KNmPcompBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                var results = com.AS_GetParams(ProviderName, ref OwnerData);
-                return results;
+                return com.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (TimeoutException te)
             {
@@ -198,8 +192,7 @@ namespace KNmPcompBD
 
             try
             {
-                var results = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
-                return results;
+                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (FaultException f)
             {
@@ -208,8 +201,7 @@ namespace KNmPcompBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                var results = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
-                return results;
+                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (TimeoutException te)
             {
@@ -277,9 +269,8 @@ namespace KNmPcompBD
             try
             {
                 g_data_in = p_data_in;
-                Object[] pDataIN = (Object[])p_data_in;
                 Object[] lData;
-                var results = com.ProgramLogin(pDataIN, out lData, out p_txtError);
+                var results = com.ProgramLogin((Object[])p_data_in, out lData, out p_txtError);
                 p_data_out = lData;
                 return results;
             }
@@ -397,9 +388,8 @@ namespace KNmPcompBD
         {
             try
             {
-                Object[] pArrProgram = (Object[])pArrPrograma;
                 Object[] lData;
-                com.BuscarPathProgramaArreglo(pArrProgram, pStParams, pStTipUsua, pStCodUsua, out lData);
+                com.BuscarPathProgramaArreglo((Object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out lData);
                 pDataOUT = lData;
 
             }
@@ -425,9 +415,7 @@ namespace KNmPcompBD
         {
             try
             {
-                Object[] lDataIN = (Object[])pDataIN;
-                var results = com.GenerarRMT(lDataIN);
-                return results;
+                return com.GenerarRMT((Object[])pDataIN);
 
             }
             catch (FaultException f)
@@ -452,8 +440,7 @@ namespace KNmPcompBD
         {
             try
             {
-                Object[] lDataIN = (Object[])pDataIN;
-                com.AsignaEmpresa(lDataIN);
+                com.AsignaEmpresa((Object[])pDataIN);
 
             }
             catch (FaultException f)
@@ -478,11 +465,9 @@ namespace KNmPcompBD
         {
             try
             {
-                Object[] lDataIn;
                 Object[] lDataOut;
-                lDataIn = (Object[])pDataIN;
 
-                var resultado = com.EjecutarSQL(lDataIn, out lDataOut,out pStError);
+                var resultado = com.EjecutarSQL((Object[])pDataIN, out lDataOut,out pStError);
                 pDataOUT = lDataOut;
 
                 return resultado;
@@ -495,9 +480,8 @@ namespace KNmPcompBD
             {
                 //Cada vez que se publica el servicio caduca la sesión toca reconectar
                 InicializaServer();
-                Object[] lDataInNew = (Object[])pDataIN;
                 Object[] lDataOutNew;
-                var resultadoNew = com.EjecutarSQL(lDataInNew, out lDataOutNew, out pStError);
+                var resultadoNew = com.EjecutarSQL((Object[])pDataIN, out lDataOutNew, out pStError);
                 pDataOUT = lDataOutNew;
                 return resultadoNew;
             }
@@ -505,9 +489,8 @@ namespace KNmPcompBD
             {
                 //Si está inactivo por mucho rato  la sesión expira toca reconectar
                 InicializaServer();
-                Object[] lDataInNew = (Object[])pDataIN;
                 Object[] lDataOutNew;
-                var resultadoNew = com.EjecutarSQL(lDataInNew, out lDataOutNew, out pStError);
+                var resultadoNew = com.EjecutarSQL((Object[])pDataIN, out lDataOutNew, out pStError);
                 pDataOUT = lDataOutNew;
                 return resultadoNew;
             }
