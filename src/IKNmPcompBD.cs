@@ -7,7 +7,7 @@ namespace KNmPcompBD
     public interface IKNmPcomp
     {
 
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string direccion, string servicio);
 
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         

@@ -18,8 +18,8 @@ namespace KNmPcompBD
         object g_data_out;
 
         string g_Txterror;
-        string g_valueA;
-        string g_valueB;
+        string g_direccion;
+        string g_servicio;
 
         string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
@@ -249,18 +249,18 @@ namespace KNmPcompBD
 
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_direccion, g_servicio);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
                 throw new COMException(g_Txterror);
             }
         }
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string direccion, string servicio)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
-            com = new ServiceWrapper<IBridgeWcfService>(valueA, valueB).Channel;
+            g_direccion = direccion;
+            g_servicio = servicio;
+            com = new ServiceWrapper<IBridgeWcfService>(direccion, servicio).Channel;
         }
 
         public int ProgramLogin(Object p_data_in, out Object p_data_out, out string p_txtError)

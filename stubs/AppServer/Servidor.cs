@@ -19,10 +19,10 @@ namespace AppServer
         object empresa;
         string salidas;
 
-        public static ServiceHost Abrir(string valueA, string valueB)
+        public static ServiceHost Abrir(string direccion, string servicio)
         {
             var host = new ServiceHost(typeof(Servidor));
-            host.AddServiceEndpoint(typeof(IBridgeWcfService), new NetTcpBinding(SecurityMode.Transport), "net.tcp://" + valueA + "/" + valueB);
+            host.AddServiceEndpoint(typeof(IBridgeWcfService), new NetTcpBinding(SecurityMode.Transport), "net.tcp://" + direccion + "/" + servicio);
             host.Open();
             return host;
         }
